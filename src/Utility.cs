@@ -44,7 +44,7 @@ namespace RaldeNo.SharePoint {
         /// Allows reference to a different resource file, based on the recommended format: 
         /// [project root namespace] + Resource.
         /// </summary>
-        public static ResourceManager ResourceManager = new ResourceManager(string.Format("{0}.Resource", RaldeNo.SharePoint.Utility.DefaultNamespace), Assembly.GetCallingAssembly());
+        public static ResourceManager ResourceManager = new ResourceManager(string.Format("{0}.Resource", RaldeNo.SharePoint.Utility.DefaultNamespace), typeof(Utility).Assembly);
 
     }
 }

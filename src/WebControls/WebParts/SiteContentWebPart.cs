@@ -9,6 +9,7 @@ using RaldeNo.SharePoint.ComponentModel;
 using System.ComponentModel;
 using Microsoft.SharePoint.WebPartPages;
 using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
 
 namespace RaldeNo.SharePoint.WebControls.WebParts
 {
