@@ -143,8 +143,10 @@ namespace Microsoft.SharePoint.WebControls {
         /// owner's settings show them for its type; a folder's sub-folders.
         /// </summary>
         private IEnumerable<XElement> ChildElements() {
-            if (Type == "Web")
-                return _element.Elements("Web").Where(web => _owner.ShowWebChildren).Concat(_element.Elements("List"));
+            if (Type == "Web") {
+                IEnumerable<XElement> webs = _owner.ShowWebChildren ? _element.Elements("Web") : Enumerable.Empty<XElement>();
+                return webs.Concat(_element.Elements("List"));
+            }
             if (Type == "List" && !ShowsFolders())
                 return Enumerable.Empty<XElement>();
             return _element.Elements("Folder");
