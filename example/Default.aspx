@@ -7,10 +7,11 @@
 <%@ Import Namespace="System.Linq" %>
 <%@ Import Namespace="System.Web.UI.WebControls.WebParts" %>
 <script runat="server">
-    // Stands in for SharePoint's tool pane: the query's values are applied to both parts before
-    // they initialize, each through its property's TypeConverter.
-    protected override void OnPreInit(EventArgs e) {
-        base.OnPreInit(e);
+    // Stands in for SharePoint's tool pane: the query's values are applied to both parts after
+    // they initialize, as SharePoint applies personalization, each through its property's
+    // TypeConverter.
+    protected override void OnInitComplete(EventArgs e) {
+        base.OnInitComplete(e);
         foreach (WebPart part in new WebPart[] { SiteContent, SiteContentWebParts }) {
             foreach (PropertyDescriptor setting in Settings(part)) {
                 string value = Request.QueryString[setting.Name];

@@ -149,6 +149,8 @@ namespace RaldeNo.SharePoint.Tests {
         public void CssClassesGoOnTheTopListAndTheNodeLinks() {
             string styled = ".tree\n- Home / .node\n";
             Assert.Equal(new[] { styled, styled }, BothTrees("ListCssClass=tree&NodeCssClass=node&MaxLevels=1"));
+            string quoted = ".tree &quot;wide&quot;\n- Home /\n";
+            Assert.Equal(new[] { quoted, quoted }, BothTrees("ListCssClass=tree+%22wide%22&MaxLevels=1"));
         }
 
         [Fact]

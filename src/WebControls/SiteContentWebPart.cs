@@ -83,7 +83,8 @@ namespace RaldeNo.SharePoint.WebControls
         /// </summary>
         private int _parentCount;
         /// <summary>
-        /// Either "block" or "none", set once in OnInit and applied to every child list.
+        /// Either "block" or "none", set once in CreateChildControls and applied to every child
+        /// list.
         /// </summary>
         private string _displayOnLoad;
         private string _imageUrl;
@@ -200,26 +201,15 @@ namespace RaldeNo.SharePoint.WebControls
         }
 
         /// <summary>
-        /// Initiates display state from persisted value.
+        /// Gets the path to the image folder.
         /// </summary>
         /// <param name="e"></param>
         protected override void OnInit(EventArgs e) {
-            // The base runs first so personalized property values are applied before _expandMap is
-            // read below.
             base.OnInit(e);
 
             // Get the path to the image folder.
             _imageUrl = SPWebPartManager.GetClassResourcePath(SPContext.Current.Web,
                 this.GetType());
-
-            // Initialize display based on persisted property
-            if (_expandMap) {
-                // All sublists start in the same state; per-node expansion is not persisted.
-                _displayOnLoad = DisplayBlock;
-            }
-            else {
-                _displayOnLoad = DisplayNone;
-            }
         }
 
         protected override void OnLoad(EventArgs e) {
@@ -259,12 +249,22 @@ namespace RaldeNo.SharePoint.WebControls
             // Any exception while building the tree is caught and its message rendered in place of
             // the list, so a partial list may precede it.
             base.CreateChildControls();
+
+            // Initialize display based on persisted property, which is applied after OnInit
+            if (_expandMap) {
+                // All sublists start in the same state; per-node expansion is not persisted.
+                _displayOnLoad = DisplayBlock;
+            }
+            else {
+                _displayOnLoad = DisplayNone;
+            }
+
             try {
                 InitDataSourceControl();
 
                 string classAttribute = String.Empty;
                 if (!String.IsNullOrEmpty(_listCssClass)) {
-                    classAttribute = String.Format(" class=\"{0}\"", _listCssClass);
+                    classAttribute = String.Format(" class=\"{0}\"", SPEncode.HtmlEncode(_listCssClass));
                 }
 
                 // The class attribute is added only when a CSS class is set, to avoid an empty

@@ -215,18 +215,6 @@ namespace RaldeNo.SharePoint.WebControls.WebParts
 			_imageUrl = SPWebPartManager.GetClassResourcePath(
 				SPContext.Current.Web, 
 				this.GetType());
-
-			// The load-time display state is fixed here, during init. Every nested list is emitted
-			// with this value, and RenderNodeHasChildren picks the matching open or closed icon
-			// from the same flag.
-			if (_expandMap)
-			{
-				_displayOnLoad = DisplayBlock;
-			}
-			else
-			{
-				_displayOnLoad = DisplayNone;
-			}
 		}
 
 		protected override void OnLoad(EventArgs e)
@@ -275,6 +263,18 @@ namespace RaldeNo.SharePoint.WebControls.WebParts
 		{
 			base.CreateChildControls();
 
+			// The load-time display state is fixed here, after the settings are applied. Every
+			// nested list is emitted with this value, and RenderNodeHasChildren picks the matching
+			// open or closed icon from the same flag.
+			if (_expandMap)
+			{
+				_displayOnLoad = DisplayBlock;
+			}
+			else
+			{
+				_displayOnLoad = DisplayNone;
+			}
+
 			try
 			{
 				InitDataSourceControl();
@@ -283,7 +283,7 @@ namespace RaldeNo.SharePoint.WebControls.WebParts
 
 				if (!string.IsNullOrEmpty(_listCssClass))
 				{
-					cssClass = string.Format(" class=\"{0}\"", _listCssClass);
+					cssClass = string.Format(" class=\"{0}\"", SPEncode.HtmlEncode(_listCssClass));
 				}
 
 				this.Controls.Add(
