@@ -456,8 +456,6 @@ namespace RaldeNo.SharePoint.WebControls
         /// </summary>
         /// <param name="node">The IHierarchyData containing the data to render as a hyperlink element.</param>
         private void RenderNodeItem(IHierarchyData node) {
-            PropertyDescriptorCollection propertyCollection = TypeDescriptor.GetProperties(node);
-            
             string name     = GetPropertyDescriptorValue(node, "Name");
             string hyperlink = GetPropertyDescriptorValue(node, "ServerRelativeUrl");
             // A node without a name or URL renders no link, but its icon and list item are still

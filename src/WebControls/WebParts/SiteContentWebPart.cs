@@ -234,7 +234,7 @@ namespace RaldeNo.SharePoint.WebControls.WebParts
 				string url = csm.GetWebResourceUrl(
 					this.GetType(), 
 					string.Format("{0}.{1}",
-						"RaldeNo.SharePoint", 
+						Utility.DefaultNamespace, 
 						FilePathSiteContent));
 
 				csm.RegisterClientScriptInclude(
@@ -466,7 +466,6 @@ namespace RaldeNo.SharePoint.WebControls.WebParts
 		/// </summary>
 		private void RenderNodeItem(IHierarchyData node)
 		{
-			TypeDescriptor.GetProperties(node);
 			string title = GetPropertyDescriptorValue(node, "Name");
 			string url = GetPropertyDescriptorValue(node, "ServerRelativeUrl");
 
